@@ -64,6 +64,8 @@ namespace UnityEngine {
 	}
 
 	public class MonoBehaviour : Component {
+		internal bool awoken, started;
+
 		public void Invoke(string methodName, float time) {
 			InvokeRepeating(methodName, time, 0);
 		}
