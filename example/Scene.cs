@@ -132,8 +132,10 @@ public static class Scene {
 			return "-";
 		string shown = "";
 		foreach(Transform digit in display)
-			if(digit.gameObject.activeInHierarchy)
-				shown += digit.GetComponent<SpriteRenderer>().sprite == null ? "?" : digit.GetComponent<SpriteRenderer>().sprite.name;
+			if(digit.gameObject.activeInHierarchy){
+				Sprite sprite = digit.GetComponent<SpriteRenderer>().sprite;
+				shown += sprite == null ? "?" : sprite.name; // "?" until its ScoreCounter first runs
+			}
 		return shown;
 	}
 
