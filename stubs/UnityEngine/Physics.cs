@@ -31,9 +31,13 @@ namespace UnityEngine {
 
 		public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore = true) {
 			if(ignore)
-				ignored.Add((Math.Min(layer1, layer2), Math.Max(layer1, layer2)));
+				ignored.Add(Pair(layer1, layer2));
 			else
-				ignored.Remove((Math.Min(layer1, layer2), Math.Max(layer1, layer2)));
+				ignored.Remove(Pair(layer1, layer2));
+		}
+
+		static (int, int) Pair(int layer1, int layer2) {
+			return (Math.Min(layer1, layer2), Math.Max(layer1, layer2));
 		}
 
 		/// <summary>Moves each body by its velocity, then sends the trigger and collision messages of its
@@ -45,8 +49,7 @@ namespace UnityEngine {
 				body.transform.position = new Vector3(p.x + body.velocity.x * step, p.y + body.velocity.y * step, p.z);
 				CircleCollider2D own = body.GetComponent<CircleCollider2D>();
 				foreach(CircleCollider2D other in Circles()){
-					int a = own.gameObject.layer, b = other.gameObject.layer;
-					if(other.gameObject == body.gameObject || ignored.Contains((Math.Min(a, b), Math.Max(a, b))))
+					if(other.gameObject == body.gameObject || ignored.Contains(Pair(own.gameObject.layer, other.gameObject.layer)))
 						continue;
 					Vector2 from = other.transform.position, at = own.transform.position;
 					Vector2 normal = new Vector2(at.x - from.x, at.y - from.y);
