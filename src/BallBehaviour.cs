@@ -41,27 +41,27 @@ public class BallBehaviour : MonoBehaviour {
 		}
 		else{
 			// Make sure the magnitude matches the current speed
-			Vector2 tmp;
+			Vector2 direction;
 			if(rigidbody2D.velocity.magnitude != currentSpeed){
 				if(rigidbody2D.velocity.magnitude == 0){ // Stupid empty velocity
 					// A stopped ball is aimed at the arena centre: the negated position,
 					// normalized, gives the direction.
-					tmp = Vector2.zero + Vector2.Scale(transform.position, new Vector2 (-1, -1));
-					tmp.Normalize();
+					direction = Vector2.zero + Vector2.Scale(transform.position, new Vector2 (-1, -1));
+					direction.Normalize();
 				}else{ // Just use the velocity
-					tmp = rigidbody2D.velocity.normalized;
+					direction = rigidbody2D.velocity.normalized;
 				}
 
-				rigidbody2D.velocity = Vector2.Scale(tmp, new Vector2(currentSpeed, currentSpeed)); // Adjust the real thing
+				rigidbody2D.velocity = Vector2.Scale(direction, new Vector2(currentSpeed, currentSpeed)); // Adjust the real thing
 			}
 		}
 
 		if(!collideActive){
 			// Fades the ball once it is outside radius 4.5; with maxDist 2 it is reset when
 			// (distance-4.5)*1.5 reaches 2, about radius 5.83.
-			float dot = ((Vector2.Distance(transform.position, Vector2.zero)-4.5f)*3)/maxDist;
-			if(dot < maxDist){
-				gameObject.renderer.material.color = new Color(1f-dot,1f-dot,1f-dot);
+			float fade = ((Vector2.Distance(transform.position, Vector2.zero)-4.5f)*3)/maxDist;
+			if(fade < maxDist){
+				gameObject.renderer.material.color = new Color(1f-fade,1f-fade,1f-fade);
 			}
 			else{
 				shootLeft = false;

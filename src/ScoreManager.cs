@@ -139,9 +139,9 @@ public class ScoreManager : MonoBehaviour {
 	void Update () {
 		if(isQuitting){
 			Cover.gameObject.SetActive(true);
-			Color tmp = Cover.gameObject.renderer.material.color;
-			tmp.a = (Time.time - startTime) * 3f;
-			Cover.gameObject.renderer.material.color = tmp;
+			Color coverColor = Cover.gameObject.renderer.material.color;
+			coverColor.a = (Time.time - startTime) * 3f;
+			Cover.gameObject.renderer.material.color = coverColor;
 		}
 
 		// Saved before this frame's selection so a change can trigger the selection sound.
