@@ -294,7 +294,7 @@ public class ScoreManager : MonoBehaviour {
 			scoreDisplays[0].GetComponent<ScoreCounter>().score = scores[0];
 			scoreDisplays[1].GetComponent<ScoreCounter>().score = scores[1];
 
-			// 'Dim scores of inactive players'
+			// Dim scores of inactive players
 			if (Controls[0].activeTurn)
 				scoreDisplays[0].GetComponent<ScoreCounter>().numColor = new Color(.8f, .8f, .8f);
 			else
